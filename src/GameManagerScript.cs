@@ -79,9 +79,7 @@ public class GameManagerScript : MonoBehaviour {
 
 		_currentBoard = getBoard(SkillLevel, Globes.Length);
 		var pretty_board = new List<int>(); 
-		// This copies the reference, so the Sort below also sorts _currentBoard, and
-		// CalculateCorrect checks guesses against ascending order.
-		pretty_board = _currentBoard;
+		pretty_board.AddRange(_currentBoard);
 
 		pretty_board.Sort();
 

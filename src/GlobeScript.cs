@@ -58,7 +58,7 @@ public class GlobeScript : MonoBehaviour {
 
 		var hit = Physics2D.OverlapPoint (touchPoint);
 
-		if(hit)
+		if(hit && hit.gameObject == gameObject)
 		{
 			Debug.Log("Hit GlobeType = " + GlobeType);
 			// The manager may be missing; a missing or destroyed object tests false here.

@@ -79,4 +79,33 @@ public class GlobesTests
 		Assert.Equal(score, PlayGamesPlatform.Instance.Scores[Board].Last());
 		Assert.Contains("text Score: 0", Play.Run(nextLevel, "wait 0.02", "screen"));
 	}
+
+	/// <summary>Starts a level and returns the tap command for each globe, in the board's order.</summary>
+	static string[] TapsInBoardOrder()
+	{
+		Play.Load("globes");
+		var screen = Play.Run("click START GAME", "wait 0.02", "screen");
+		var at = Regex.Matches(screen, @"Globe(\d)\(Clone\) at \((\S+), (\S+),").ToDictionary(m => m.Groups[1].Value, m => "tap " + m.Groups[2].Value + " " + m.Groups[3].Value);
+		return Regex.Matches(screen, @"Picked: (\d)").Select(m => at[m.Groups[1].Value]).ToArray();
+	}
+
+	[Fact]
+	public void ATapGuessesOnlyTheGlobeTapped()
+	{
+		var taps = TapsInBoardOrder();
+		Assert.DoesNotContain("guessed", Play.Run("tap 0 3"));
+		var tapped = Play.Run(taps[1], "screen");
+		Assert.Single(Regex.Matches(tapped, "User guessed"));
+		Assert.Equal(2, Regex.Matches(tapped, @"Globe\d\(Clone\) at").Count);
+		Assert.DoesNotContain(taps[1].Substring(4), tapped.Substring(tapped.IndexOf("Globe")));
+	}
+
+	[Theory]
+	[InlineData(false, "NumCorrect = 3")]
+	[InlineData(true, "NumCorrect = 1")]
+	public void TheBoardsOrderIsTheAnswer(bool reversed, string result)
+	{
+		var taps = TapsInBoardOrder();
+		Assert.Contains(result, Play.Run(reversed ? taps.Reverse().ToArray() : taps));
+	}
 }
