@@ -6,7 +6,7 @@ using UnityEngine;
 
 public static class Program
 {
-	public static readonly string[] Levels = { "globes" };
+	public static readonly string[] Levels = { "globes", "board" };
 
 	static readonly Color[] Colors = { new Color(1, 0, 0), new Color(0, 1, 0), new Color(0, 0, 1), new Color(1, 1, 0), new Color(1, 0, 1) };
 
@@ -31,6 +31,7 @@ public static class Program
 		Screen.width = 1080;
 		Screen.height = 1920;
 		Player.Levels[0] = Globes;
+		Player.Levels[1] = Board;
 		int index = Array.IndexOf(Levels, level);
 		if (index < 0) return false;
 		Application.LoadLevel(index);
@@ -124,5 +125,49 @@ public static class Program
 			globe.AddComponent<Renderer>().material.color = Colors[i];
 			manager.Globes[i] = globe;
 		}
+	}
+
+	static Transform Place(string name, float x, float y)
+	{
+		var t = new GameObject(name).transform;
+		t.position = new Vector3(x, y, 0);
+		return t;
+	}
+
+	/// <summary>Makes a child object with a renderer of the given colour.</summary>
+	static GameObject Part(string name, Transform parent, Color color)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent;
+		go.AddComponent<Renderer>().material.color = color;
+		return go;
+	}
+
+	static void Board()
+	{
+		MainCamera();
+		var board = new GameObject("BoardManager").AddComponent<BoardManagerScript>();
+		board.gameObject.AddComponent<AudioSource>();
+		board.AvailableColors = Place("AvailableColors", 0, 1);
+		board.GuessesColors = Place("GuessesColors", 0, 0);
+		board.PastGuessesRoot = Place("PastGuessesRoot", 0, -1.5f);
+		var sphere = new GameObject("LED_BUTTON").AddComponent<SphereScript>();
+		sphere.TheLED = Part("LED", sphere.transform, new Color(1, 1, 1));
+		sphere.TheLED.AddComponent<Collider2D>().size = new Vector2(0.7f, 0.7f);
+		sphere.TheLED.AddComponent<TouchMeBitch>();
+		board.LED_BUTTON = Player.Prefab(sphere.gameObject);
+		board.LED_BACKING = Player.Prefab(Part("LED_BACKING", null, new Color(0.2f, 0.2f, 0.2f)));
+		board.GuessBack = new GameObject("GuessBack");
+		Part("Correct", board.GuessBack.transform, new Color(0.2f, 0.2f, 0.2f)).AddComponent<TextMesh>();
+		Player.Prefab(board.GuessBack);
+		board.Colors = Colors;
+		board.KeySounds = Enumerable.Range(0, 3).Select(i => new AudioClip { name = "Key" + i }).ToArray();
+		board.GUITimer = Text("Timer");
+		board.GUIScore = Text("Score");
+		board.GUITries = Text("Tries");
+		board.OnGuessesCompleted += () => Console.WriteLine("Number correct: " + board.GetNumCorrect());
+		board.OnTimerTripped += () => Console.WriteLine("Time ran out");
+		board.GenerateBoard(3, 15, true, 9);
+		board.StartTimer();
 	}
 }
