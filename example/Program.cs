@@ -6,7 +6,7 @@ using UnityEngine;
 
 public static class Program
 {
-	public static readonly string[] Levels = { "globes", "board" };
+	public static readonly string[] Levels = { "globes", "board", "hattrick" };
 
 	static readonly Color[] Colors = { new Color(1, 0, 0), new Color(0, 1, 0), new Color(0, 0, 1), new Color(1, 1, 0), new Color(1, 0, 1) };
 
@@ -32,6 +32,7 @@ public static class Program
 		Screen.height = 1920;
 		Player.Levels[0] = Globes;
 		Player.Levels[1] = Board;
+		Player.Levels[2] = HatTrick;
 		int index = Array.IndexOf(Levels, level);
 		if (index < 0) return false;
 		Application.LoadLevel(index);
@@ -169,5 +170,67 @@ public static class Program
 		board.OnTimerTripped += () => Console.WriteLine("Time ran out");
 		board.GenerateBoard(3, 15, true, 9);
 		board.StartTimer();
+	}
+
+	/// <summary>Makes an object with a renderer whose bounds are its size, and a collider of that size.</summary>
+	static GameObject Solid(string name, Vector3 position, Vector2 size, Color color)
+	{
+		var go = Part(name, null, color);
+		go.transform.position = position;
+		go.renderer.bounds = new Bounds(position, size);
+		go.AddComponent<Collider2D>().size = size;
+		return go;
+	}
+
+	static GameObject Falling(string name, Color color)
+	{
+		var go = Solid(name, Vector3.zero, new Vector2(0.5f, 0.5f), color);
+		go.AddComponent<Rigidbody2D>();
+		return go;
+	}
+
+	static GameObject Sparks(string name, Transform parent)
+	{
+		var go = Part(name, parent, new Color(1, 0.5f, 0));
+		go.AddComponent<ParticleSystem>();
+		go.AddComponent<HT_SetParticleSortingLayer>().sortingLayerName = "Foreground";
+		return go;
+	}
+
+	static void HatTrick()
+	{
+		MainCamera();
+		var hat = Solid("Hat", Vector3.zero, new Vector2(1.6f, 0.5f), new Color(0.5f, 0.3f, 0.1f));
+		hat.tag = "Hat";
+		hat.renderer.bounds = new Bounds(Vector3.zero, new Vector3(1.6f, 1, 0));
+		hat.GetComponent<Collider2D>().offset = new Vector2(0, 0.25f);
+		var inside = hat.AddComponent<Collider2D>();
+		inside.size = new Vector2(1.2f, 0.5f);
+		inside.offset = new Vector2(0, -0.25f);
+		inside.isTrigger = true;
+		hat.AddComponent<Rigidbody2D>().isKinematic = true;
+		var score = hat.AddComponent<HT_Score>();
+		score.ballValue = 10;
+		score.scoreText = Text("Score");
+		var controller = Place("GameController", 0, 6).gameObject.AddComponent<HT_GameController>();
+		controller.hatController = hat.AddComponent<HT_HatController>();
+		controller.timeLeft = 20;
+		controller.dropInterval = 1;
+		controller.timerText = Text("TimeLeft");
+		var bomb = Falling("Bomb", new Color(0, 0, 0));
+		bomb.tag = "Bomb";
+		var explode = bomb.AddComponent<HT_Explode>();
+		explode.explosion = Player.Prefab(Sparks("Explosion", null));
+		explode.effects = new[] { Sparks("Fuse", bomb.transform).GetComponent<ParticleSystem>() };
+		controller.balls = new[] { Player.Prefab(Falling("Ball", new Color(1, 1, 1))), Player.Prefab(bomb) };
+		var bottom = Place("Bottom", 0, -6.5f).gameObject;
+		bottom.AddComponent<Collider2D>().size = new Vector2(20, 1);
+		bottom.GetComponent<Collider2D>().isTrigger = true;
+		bottom.AddComponent<HT_DestroyOnContact>();
+		controller.startButton = Solid("StartButton", new Vector3(0, 2.5f, 0), new Vector2(3, 1), new Color(0, 1, 0));
+		controller.startButton.AddComponent<HT_StartGame>().gameController = controller;
+		controller.restartButton = Solid("RestartButton", new Vector3(0, 2.5f, 0), new Vector2(3, 1), new Color(1, 0, 0));
+		controller.restartButton.AddComponent<HT_Restart>();
+		controller.restartButton.SetActive(false);
 	}
 }
