@@ -46,7 +46,7 @@ public static class Program
 		var verb = words.FirstOrDefault();
 		float x = 0, y = 0;
 		bool point = words.Length == 3 && Number(words[1], out x) && Number(words[2], out y);
-		var label = line.Trim().Substring(Math.Min(line.Trim().Length, 6));
+		var label = string.Join(" ", words.Skip(1));
 		var button = Player.Buttons.LastOrDefault(b => b.Item2 == label);
 		if (verb == "tap" && point)
 		{
@@ -223,10 +223,10 @@ public static class Program
 		explode.explosion = Player.Prefab(Sparks("Explosion", null));
 		explode.effects = new[] { Sparks("Fuse", bomb.transform).GetComponent<ParticleSystem>() };
 		controller.balls = new[] { Player.Prefab(Falling("Ball", new Color(1, 1, 1))), Player.Prefab(bomb) };
-		var bottom = Place("Bottom", 0, -6.5f).gameObject;
-		bottom.AddComponent<Collider2D>().size = new Vector2(20, 1);
-		bottom.GetComponent<Collider2D>().isTrigger = true;
-		bottom.AddComponent<HT_DestroyOnContact>();
+		var bottom = Place("Bottom", 0, -6.5f).gameObject.AddComponent<Collider2D>();
+		bottom.size = new Vector2(20, 1);
+		bottom.isTrigger = true;
+		bottom.gameObject.AddComponent<HT_DestroyOnContact>();
 		controller.startButton = Solid("StartButton", new Vector3(0, 2.5f, 0), new Vector2(3, 1), new Color(0, 1, 0));
 		controller.startButton.AddComponent<HT_StartGame>().gameController = controller;
 		controller.restartButton = Solid("RestartButton", new Vector3(0, 2.5f, 0), new Vector2(3, 1), new Color(1, 0, 0));

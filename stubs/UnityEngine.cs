@@ -461,6 +461,7 @@ namespace UnityEngine
 		{
 			foreach (var script in Live().SelectMany(go => go.components).OfType<MonoBehaviour>().ToList())
 			{
+				// Start runs once, before the script's first frame; the other methods only after it.
 				if (!script || !script.enabled || !script.gameObject.activeInHierarchy || (method == "Start") == script.started) continue;
 				script.started = true;
 				Call(script, method);
