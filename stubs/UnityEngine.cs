@@ -499,7 +499,7 @@ namespace UnityEngine
 					if (a.gameObject == b.gameObject || a.GetComponent<Rigidbody2D>() == null && b.GetComponent<Rigidbody2D>() == null || !a.Overlaps(b.Min, b.Max)) continue;
 					var pair = Tuple.Create(a, b);
 					now.Add(pair);
-					if (touching.Contains(pair) || !a || !b || !a.gameObject || !b.gameObject) continue;
+					if (touching.Contains(pair) || !a || !b) continue;
 					if (a.isTrigger || b.isTrigger)
 					{
 						Send(a.gameObject, "OnTriggerEnter2D", b);
