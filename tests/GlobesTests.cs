@@ -105,7 +105,10 @@ public class GlobesTests
 	[InlineData(true, "NumCorrect = 1")]
 	public void TheBoardsOrderIsTheAnswer(bool reversed, string result)
 	{
+		// A board picked in ascending order is laid out as it is, so it could not tell the answer from the layout.
 		var taps = TapsInBoardOrder();
+		while (taps.SequenceEqual(taps.Order(System.StringComparer.Ordinal)))
+			taps = TapsInBoardOrder();
 		Assert.Contains(result, Play.Run(reversed ? taps.Reverse().ToArray() : taps));
 	}
 }
