@@ -75,11 +75,8 @@ public class GameManagerScript : MonoBehaviour {
 		GUIScore.text = "Score: " + _currentScore;
 		GUITimer.text = "00:16";
 
-		_currentBoard = new List<int>();
-
 		_currentBoard = getBoard(SkillLevel, Globes.Length);
-		var pretty_board = new List<int>(); 
-		pretty_board.AddRange(_currentBoard);
+		var pretty_board = new List<int>(_currentBoard);
 
 		pretty_board.Sort();
 
@@ -99,7 +96,7 @@ public class GameManagerScript : MonoBehaviour {
 		{
 			// Globes are placed 2 units apart from x = -2 at y = -2; three globes land at -2, 0
 			// and 2.
-			_guessingGlobes.Add((GameObject)Instantiate(Globes[pretty_board[i]],new Vector3(i*2.0f + -2.0f,-2.0f,0),Quaternion.identity));
+			_guessingGlobes.Add((GameObject)Instantiate(Globes[pretty_board[i]],new Vector3(i*2.0f - 2.0f,-2.0f,0),Quaternion.identity));
 		}
 
 	}
