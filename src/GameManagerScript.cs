@@ -227,18 +227,18 @@ public class GameManagerScript : MonoBehaviour {
 		}
 	}
 
-	void addGuess(GlobeScript o)
+	void addGuess(GlobeScript globe)
 	{
-		int type = o.GlobeType;
+		int type = globe.GlobeType;
 
 		// Maps the tapped type to the board entry whose prefab has the same type. Taps that match
 		// no entry add nothing.
 		for(int i=0; i < _currentBoard.Count; i++)
 		{
 			int idx = _currentBoard[i];
-			GlobeScript go = Globes[idx].GetComponent<GlobeScript>();
+			GlobeScript boardGlobe = Globes[idx].GetComponent<GlobeScript>();
 
-			if (go.GlobeType == type)
+			if (boardGlobe.GlobeType == type)
 			{
 				_currentGuess.Add(idx);
 				Debug.Log("User guessed: " + idx);
@@ -252,14 +252,14 @@ public class GameManagerScript : MonoBehaviour {
 		}
 	}
 
-	public void globeHit(GlobeScript o)
+	public void globeHit(GlobeScript globe)
 	{
-		Debug.Log("Globe Hit: " + o.GlobeType, this);
+		Debug.Log("Globe Hit: " + globe.GlobeType, this);
 
 		// An inactive globe stops running Update, so it cannot be tapped twice.
-		o.gameObject.SetActive(false);
+		globe.gameObject.SetActive(false);
 
-		addGuess(o);
+		addGuess(globe);
 	}
 
 	public int CalculateCorrect()
