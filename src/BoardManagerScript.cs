@@ -267,7 +267,7 @@ public class BoardManagerScript : MonoBehaviour
 			GameObject LEDBACKING2 = Instantiate(LED_BACKING,Vector3.zero, Quaternion.identity)as GameObject;		
 			LEDBACKING2.transform.Rotate(new Vector3(90,0,0));
 			LEDBACKING2.transform.parent = GuessesColors.transform;
-			LEDBACKING2.transform.localPosition = new Vector3(-0.4f + 0.74f * i,0,0.32f);				
+			LEDBACKING2.transform.localPosition = new Vector3(-0.4f + spacing * i,0,0.32f);				
 		}		
 	}
 	
@@ -351,8 +351,7 @@ public class BoardManagerScript : MonoBehaviour
 		// Truncates to whole seconds; 75.9 remaining shows as 00:01:15.
 		int minutes = (int)(_currentTime) / 60;
 		int seconds = (int)(_currentTime) % 60;
-		string string_time = "00:" + string.Format("{0:00}:{1:00}", minutes, seconds);
-		GUITimer.text = string_time;
+		GUITimer.text = "00:" + string.Format("{0:00}:{1:00}", minutes, seconds);
 	}
 	
 }
