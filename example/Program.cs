@@ -202,7 +202,6 @@ public static class Program
 		MainCamera();
 		var hat = Solid("Hat", Vector3.zero, new Vector2(1.6f, 0.5f), new Color(0.5f, 0.3f, 0.1f));
 		hat.tag = "Hat";
-		hat.renderer.bounds = new Bounds(Vector3.zero, new Vector3(1.6f, 1, 0));
 		hat.GetComponent<Collider2D>().offset = new Vector2(0, 0.25f);
 		var inside = hat.AddComponent<Collider2D>();
 		inside.size = new Vector2(1.2f, 0.5f);
